@@ -255,7 +255,7 @@ namespace HotKeys
                 String sPath2 = sDir + "GPRemoverBasic";
 
                 if (File.Exists(sPath) || File.Exists(sPath2))
-                    System.Diagnostics.Process.Start(sPath);
+                    System.Diagnostics.Process.Start(File.Exists(sPath) ? sPath : sPath2);
 
 
             }
@@ -281,6 +281,7 @@ namespace HotKeys
                     // A missing ALLUSERS value reads as 0 (false). A value Convert.ToBoolean
                     // cannot parse throws here and is swallowed, which also leaves it false.
                     bAllusers = Convert.ToBoolean(rkey.GetValue("ALLUSERS", 0));
+                    rkey.Close();
                 }
             }
             catch{}
@@ -291,6 +292,7 @@ namespace HotKeys
                 // CreateSubKey creates the per-user key if it is absent. A value outside the Int16
                 // range throws, and the outer catch then reports failure.
                 int nEnable = Convert.ToInt16(rkey.GetValue("Enable", -1));
+                rkey.Close();
 
                 bEnable = (nEnable == 1);
                 if (nEnable == 0)
