@@ -15,7 +15,7 @@ namespace HotKeys.Tests
     /// </summary>
     class sxHotKeysRun : IDisposable
     {
-        public String sDir = CopyFolder("HotKeys.exe", "libHotKeys.dll");
+        public String sDir;
         public Process process;
 
         /// <summary>
@@ -23,9 +23,8 @@ namespace HotKeys.Tests
         /// </summary>
         public sxHotKeysRun(int? nEnable, int? nAllUsers, Boolean bWithRemover)
         {
-            if (bWithRemover)
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GPRemoverBasic.exe"),
-                    Path.Combine(sDir, "GPRemoverBasic.exe"));
+            sDir = bWithRemover ? CopyFolder("HotKeys.exe", "libHotKeys.dll", "GPRemoverBasic.exe")
+                : CopyFolder("HotKeys.exe", "libHotKeys.dll");
             WriteValue(@"home/.mono/registry/CurrentUser/software/calnorix/gpremover/hotkeys", "Enable", nEnable);
             WriteValue(@"registry/LocalMachine/software/calnorix/gpremoverbasic", "ALLUSERS", nAllUsers);
 
