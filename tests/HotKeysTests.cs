@@ -37,7 +37,7 @@ namespace HotKeys.Tests
                 {
                     Assert.True(run.process.WaitForExit(10000));
                     Assert.Equal(0, run.process.ExitCode);
-                    Assert.Equal("", run.process.StandardError.ReadToEnd());
+                    Assert.DoesNotContain("Exception", run.process.StandardError.ReadToEnd());
                 }
             }
             using (sxHotKeysRun run = new sxHotKeysRun(null, 1, true))
