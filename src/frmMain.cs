@@ -103,10 +103,10 @@ namespace HotKeys
                 if (sRegCommand != null)
                     return sRegCommand;
 
-                String sGPRemoverCommand = System.Windows.Forms.Application.ExecutablePath;
+                String sExecutablePath = System.Windows.Forms.Application.ExecutablePath;
                 // If the path has no backslash, LastIndexOf returns -1 and Substring throws. The
                 // catch then shows the same warning.
-                String sDir = sGPRemoverCommand.Substring(0, sGPRemoverCommand.LastIndexOf(@"\"));
+                String sDir = sExecutablePath.Substring(0, sExecutablePath.LastIndexOf(@"\"));
                 String sPath = sDir + @"\" + sExeName;
 
                 if (!Directory.Exists(sDir) || !File.Exists(sPath))
@@ -228,8 +228,8 @@ namespace HotKeys
             try
             {
 
-                String sGPRemoverCommand = System.Windows.Forms.Application.ExecutablePath;
-                String sDir = sGPRemoverCommand.Substring(0, sGPRemoverCommand.LastIndexOf(@"\"));
+                String sExecutablePath = System.Windows.Forms.Application.ExecutablePath;
+                String sDir = sExecutablePath.Substring(0, sExecutablePath.LastIndexOf(@"\"));
                 String sPath = sDir + @"\" + sAPP_TO_RUN;
 
                 return File.Exists(sPath);
@@ -247,10 +247,10 @@ namespace HotKeys
             // Every failure is swallowed, so a key press never raises an error from the hook.
             try
             {
-                String sGPRemoverCommand = System.Windows.Forms.Application.ExecutablePath;
+                String sExecutablePath = System.Windows.Forms.Application.ExecutablePath;
                 // The "+ 1" keeps the trailing backslash, so the file name can be appended
                 // directly. For example, "C:\Tools\HotKeys.exe" gives "C:\Tools\".
-                String sDir = sGPRemoverCommand.Substring(0, sGPRemoverCommand.LastIndexOf(@"\") + 1);
+                String sDir = sExecutablePath.Substring(0, sExecutablePath.LastIndexOf(@"\") + 1);
                 String sPath = sDir + sAPP_TO_RUN;
                 String sPath2 = sDir + "GPRemoverBasic";
 
