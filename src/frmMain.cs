@@ -73,10 +73,8 @@ namespace HotKeys
         {
             try
             {
-                RegistryKey rkey = null;
-                rkey = Registry.LocalMachine;
                 // CreateSubKey on HKLM needs write access. If it throws, the catch returns null.
-                rkey = rkey.CreateSubKey(@"Software\CalnoRix\HotKeys\GPRemover");
+                RegistryKey rkey = Registry.LocalMachine.CreateSubKey(@"Software\CalnoRix\HotKeys\GPRemover");
                 if (rkey == null)
                     return null;
 
@@ -176,8 +174,7 @@ namespace HotKeys
                         Keys[] keys = new Keys[aValues2.Length];
                         for (int i = 0; i < aValues2.Length; i++)
                         {
-                            int value = Convert.ToInt16(aValues2[i]);
-                            keys[i] = (Keys)value;
+                            keys[i] = (Keys)Convert.ToInt16(aValues2[i]);
                         }
                         hotKeyComponent1.AddCombination(new sxKeyCombination(keys, _dlgHandler));
                         bSucceeded = true;
@@ -198,8 +195,7 @@ namespace HotKeys
                             Keys[] keys = new Keys[aValues.Length];
                             for (int i = 0; i < aValues.Length; i++)
                             {
-                                int value = Convert.ToInt16(aValues[i]);
-                                keys[i] = (Keys)value;
+                                keys[i] = (Keys)Convert.ToInt16(aValues[i]);
                             }
                             hotKeyComponent1.AddCombination(new sxKeyCombination(keys, _dlgHandler));
                             bSucceeded = true;
@@ -307,8 +303,7 @@ namespace HotKeys
 
                 // Only the left Ctrl key is listed here, unlike the ControlKey used in InitHotKey.
                 Keys[] keys = new Keys[3]{Keys.LControlKey, Keys.K, Keys.P};
-                sxKeyCombination kc = new sxKeyCombination(keys, _dlgHandler);
-                hotKeyComponent1.AddCombination(kc);
+                hotKeyComponent1.AddCombination(new sxKeyCombination(keys, _dlgHandler));
                 hotKeyComponent1.Start();
 
                 return true;
