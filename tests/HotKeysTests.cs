@@ -6,7 +6,7 @@ using Xunit;
 namespace HotKeys.Tests
 {
     /// <summary>
-    /// The program's jobs, each through the real HotKeys.exe as users start it.
+    /// What the program does, each through the real HotKeys.exe as users start it.
     /// </summary>
     public class HotKeysTests
     {
